@@ -13,7 +13,6 @@ using Engine.Profile;
 using Engine.Vertices;
 using Engine.World;
 
-using NumbersGame.Tiles;
 
 namespace NumbersGame
 {
