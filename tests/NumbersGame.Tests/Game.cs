@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Engine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -56,7 +57,7 @@ namespace NumbersGame.Tests
                 Console.SetOut(oldOut);
             }
             Output = output.ToString();
-            return Output.Split("Time ").Skip(1).ToArray();
+            return Regex.Split(Output, "^Time ", RegexOptions.Multiline).Skip(1).ToArray();
         }
 
         /// <summary>
