@@ -74,9 +74,9 @@ namespace NumbersGame
 		//****
 		public						bool ChallengeProgressSaved()
 									{
-										// Always reports no saved progress, so Continue stays
-										// disabled and New Game never asks for confirmation.
-										return false;
+										// Progress is saved once a level past the first is
+										// reached.
+										return ChallengeModeStage > 0;
 									}
 	};
 };
