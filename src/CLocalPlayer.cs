@@ -48,8 +48,8 @@ namespace NumbersGame
             mSplitScreen = param.GameModeId == (int)EGameMode.SplitScreenClassic || param.GameModeId == (int)EGameMode.SplitScreenChallenge || param.GameModeId == (int)EGameMode.SplitScreenArcade;
 
             CPropertyParser parser = param.CustomMatchProperties;
-            // Target tile value for classic modes; TargetScoreReached compares the board's highest
-            // number against it.
+            // Target tile value for classic and challenge modes; TargetScoreReached compares the
+            // board's highest number against it.
             mTargetNumber = parser.GetIntProperty("TargetNumber");
 
             // Load best score
@@ -242,8 +242,8 @@ namespace NumbersGame
         {
             base.OnEnterFinishedState();
 
-            // Only a classic target counts as a win; a blocked board, and any finish outside
-            // classic, plays "KeepTrying".
+            // Only a classic or challenge target counts as a win; a blocked board, a level whose
+            // time runs out, and any finish in arcade play "KeepTrying".
             bool winner = TargetScoreReached;
 
             PlayVoice(winner ? "YouWin": "KeepTrying");
@@ -348,9 +348,9 @@ namespace NumbersGame
         #region Queries
 
         /// <summary>
-        /// Always false outside classic modes and while the board is not ready.
+        /// Always false in arcade modes and while the board is not ready.
         /// </summary>
-        public bool TargetScoreReached { get { return GameModeIsClassic && mBoard != null && mBoard.IsReady && mBoard.HighestNumber >= mTargetNumber; } }
+        public bool TargetScoreReached { get { return (GameModeIsClassic || GameModeIsChallenge) && mBoard != null && mBoard.IsReady && mBoard.HighestNumber >= mTargetNumber; } }
 
         #endregion
 
