@@ -68,12 +68,11 @@ namespace NumbersGame
 
         private void ShowResults(Engine.Games.Sports.CMatchResults results)
         {
-            // Only the first entry is shown, even in split screen; labels for a second player are
-            // never touched.
-            int maxPlayers = 1;
-
             bool completed = LevelCompleted(results);
             bool splitScreen = IsSplitScreen(results);
+
+            // Split screen shows both players' entries; otherwise only the first.
+            int maxPlayers = splitScreen ? 2 : 1;
 
             int winnerIndex = results.GetWinnerIndexByHighestScore();
 
