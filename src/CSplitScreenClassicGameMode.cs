@@ -14,6 +14,7 @@ namespace NumbersGame
 								{
 									// Menu returned to when leaving split-screen classic play.
 									ParentMenuName = "LocalMultiplayerMenu";
+									IsSplitScreen = true;
 								}
 
 		//****
