@@ -23,9 +23,9 @@ namespace NumbersGame
         /// <param name="param">Parameters to use for configuring the layer.</param>
         protected override void OnOpen(object param)
         {
-            // In the demo only Demo is shown and enabled. Classic and Letters stay visible but
-            // disabled, and FullVersion explains why when either is focused. The full version
-            // hides Demo.
+            // In the demo only Demo is shown and enabled. Classic, Letters, Challenge and Arcade
+            // stay visible but disabled, and FullVersion explains why when Classic or Letters is
+            // focused. The full version hides Demo.
             bool trial = CPlatform.IsDemoVersion;
 
             RegisterFocusCallback("Demo", OnDemoFocus);
@@ -42,6 +42,8 @@ namespace NumbersGame
             EnableButton("Demo", trial);
             EnableButton("Classic", !trial);
             EnableButton("Letters", !trial);
+            EnableButton("Challenge", !trial);
+            EnableButton("Arcade", !trial);
             
             base.OnOpen(null);
         }
