@@ -131,7 +131,7 @@ namespace NumbersGame.Tests
             Assert.Contains("You win!", win);
             Assert.Contains("Sounds: Slide, Merge, YouWin", win);
             Assert.Contains("[MatchResultsDialog]\n  Demo: reach 256\n  Player1\n   Score       " + score + "\n   Time        0:01\n  >OK\n", results);
-            Assert.EndsWith("[SinglePlayerMenu]\n  >Demo  Reach 256 on a 4x4 board.\n  (Classic)\n  (Letters)\n  Challenge\n  Arcade\n", screens[128]);
+            Assert.EndsWith("[SinglePlayerMenu]\n  >Demo  Reach 256 on a 4x4 board.\n  (Classic)\n  (Letters)\n  (Challenge)\n  (Arcade)\n", screens[128]);
             Assert.True(File.Exists("Profiles/Player1.sav"));
             Assert.Contains("Best  " + score + "\n", Run(sDemo)[3]);
         }
@@ -168,7 +168,7 @@ namespace NumbersGame.Tests
             Assert.Equal(2, Cells(screens[9]).Count(c => c > 0));
 
             screens = PlayDemo(1, 4, "Escape", "Down", "Enter", "wait 5");
-            Assert.EndsWith("[SinglePlayerMenu]\n  >Demo  Reach 256 on a 4x4 board.\n  (Classic)\n  (Letters)\n  Challenge\n  Arcade\n", screens[10]);
+            Assert.EndsWith("[SinglePlayerMenu]\n  >Demo  Reach 256 on a 4x4 board.\n  (Classic)\n  (Letters)\n  (Challenge)\n  (Arcade)\n", screens[10]);
             Assert.DoesNotContain("[MatchResultsDialog]", screens[11]);
             Assert.False(Directory.Exists("Profiles"));
         }

@@ -21,7 +21,7 @@ namespace NumbersGame.Tests
 
             Assert.Contains(">Two players", screens[1]);
             Assert.Contains(">Single player", screens[2]);
-            Assert.Contains("[SinglePlayerMenu]\n  >Demo  Reach 256 on a 4x4 board.\n  (Classic)\n  (Letters)\n", screens[3]);
+            Assert.Contains("[SinglePlayerMenu]\n  >Demo  Reach 256 on a 4x4 board.\n  (Classic)\n  (Letters)\n  (Challenge)\n  (Arcade)\n", screens[3]);
             Assert.Contains(">(Classic)  Only in the full version.", screens[4]);
             Assert.Contains("Reach 2048", screens[4]);
             Assert.Equal(screens[4].Substring(4), screens[5].Substring(4));
