@@ -91,11 +91,6 @@ namespace Engine.Games.Sports
             return Players[index];
         }
 
-        public CPropertyParser GetCustomProperties()
-        {
-            return mParams.Properties;
-        }
-
         protected internal virtual bool ObjectiveAchieved
         {
             get { return false; }

@@ -1,5 +1,6 @@
 // Part of the stand-in for the game's engine (see README.md): the game, its data and its console.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -90,7 +91,7 @@ namespace Engine.Games.Sports
             Buttons button;
             if (words[0] == "wait" && words.Length == 2)
             {
-                RunFor(double.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+                RunFor(double.Parse(words[1], CultureInfo.InvariantCulture));
                 return;
             }
             else if (words[0] == "pad" && words.Length == 3 && Enum.TryParse(words[2], out button))
@@ -99,7 +100,7 @@ namespace Engine.Games.Sports
             }
             else if (words[0] == "stick" && words.Length == 4)
             {
-                MoveStick(ControllerOf(words[1]), new TVector2(float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[3], System.Globalization.CultureInfo.InvariantCulture)));
+                MoveStick(ControllerOf(words[1]), new TVector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture)));
             }
             else if (words[0] == "phone" && words.Length == 2 && Enum.TryParse(words[1], out button))
             {
@@ -171,7 +172,7 @@ namespace Engine.Games.Sports
 
         private void PrintScreen()
         {
-            Console.WriteLine("Time " + mGameTime.Seconds.ToString("F1", System.Globalization.CultureInfo.InvariantCulture) + " s");
+            Console.WriteLine("Time " + mGameTime.Seconds.ToString("F1", CultureInfo.InvariantCulture) + " s");
             foreach (CLayer layer in LayerManager.OpenLayers)
             {
                 Console.Write(layer.ScreenText());

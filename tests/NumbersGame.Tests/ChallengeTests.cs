@@ -8,13 +8,6 @@ namespace NumbersGame.Tests
 {
     public class ChallengeTests : Game
     {
-        private static readonly string[] sMoves = { "Up", "Right", "Down", "Left" };
-
-        private static object[] Moves(int count)
-        {
-            return Enumerable.Range(0, count).Select(i => (object)sMoves[i % 4]).ToArray();
-        }
-
         private static int SavedStage()
         {
             using (BinaryReader reader = new BinaryReader(File.OpenRead("Profiles/Player1.sav")))

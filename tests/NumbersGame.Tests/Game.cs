@@ -61,6 +61,15 @@ namespace NumbersGame.Tests
         }
 
         /// <summary>
+        /// count slides, turning Up, Right, Down, Left.
+        /// </summary>
+        public static object[] Moves(int count)
+        {
+            string[] moves = { "Up", "Right", "Down", "Left" };
+            return Enumerable.Range(0, count).Select(i => (object)moves[i % 4]).ToArray();
+        }
+
+        /// <summary>
         /// The board rows of a screen.
         /// </summary>
         public static string[] Board(string screen)

@@ -13,15 +13,14 @@ namespace NumbersGame.Tests
     public class MatchTests : Game
     {
         private static readonly string[] sDemo = { "Enter", "Enter", "wait 1" };
-        private static readonly string[] sMoves = { "Up", "Right", "Down", "Left" };
 
         /// <summary>
-        /// The demo game, then the first count moves of sMoves, then the rest.
+        /// The demo game, then count moves, then the rest.
         /// </summary>
         private static string[] PlayDemo(int seed, int count, params object[] rest)
         {
             CMath.Random = new Random(seed);
-            return Run(sDemo.Concat(Enumerable.Range(0, count).Select(i => sMoves[i % 4])).Concat(rest).ToArray());
+            return Run(sDemo.Concat(Moves(count)).Concat(rest).ToArray());
         }
 
         private static string[] Slides(params string[] moves)
@@ -107,7 +106,8 @@ namespace NumbersGame.Tests
         }
 
         /// <summary>
-        /// Cell index of the i-th cell of a line, from the edge that sMoves[direction] slides to.
+        /// Cell index of the i-th cell of a line, from the edge that the slide of Moves (Up, Right,
+        /// Down, Left) slides to.
         /// </summary>
         private static int LineCell(int direction, int line, int i)
         {

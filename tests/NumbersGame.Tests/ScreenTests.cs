@@ -14,7 +14,6 @@ namespace NumbersGame.Tests
     public class ScreenTests : Game
     {
         private static readonly object[] sLobby = { "Down", "Enter", "pad 2 A" };
-        private static readonly string[] sMoves = { "Up", "Right", "Down", "Left" };
 
         [Fact]
         public void TheLobbyJoinsAndLeavesThePlayerTwo()
@@ -49,7 +48,7 @@ namespace NumbersGame.Tests
             CMath.Random = new Random(11);
             string[] keys = Run(start.Concat(new object[] { "Left" }).ToArray());
             CMath.Random = new Random(11);
-            string[] game = Run(start.Concat(Enumerable.Range(0, 73).Select(i => (object)sMoves[i % 4])).ToArray());
+            string[] game = Run(start.Concat(Moves(73)).ToArray());
 
             Assert.Contains("[SplitScreenClassicGameMode]\n[PlayerDisplay1]\n  0\n  Best  0\n[Board]\n", padTwo[6]);
             Assert.Contains("[PlayerDisplay2]\n  0\n  Best  0\n", padTwo[6]);
@@ -91,7 +90,7 @@ namespace NumbersGame.Tests
         [Fact]
         public void TheScoreBoardRanksScrollsAndTogglesTheTables()
         {
-            object[] game = new object[] { "Enter", "wait 1" }.Concat(Enumerable.Range(0, 200).Select(i => (object)sMoves[i % 4])).Concat(new object[] { "wait 5", "Enter" }).ToArray();
+            object[] game = new object[] { "Enter", "wait 1" }.Concat(Moves(200)).Concat(new object[] { "wait 5", "Enter" }).ToArray();
             object[] games = new object[] { "Enter" }.Concat(Enumerable.Repeat(game, 6).SelectMany(g => g)).Concat(new object[] { "Escape", "Down", "Down", "Enter", "Down", "Up", "Y", "Y", "Enter" }).ToArray();
 
             string[] screens = Run(games).Reverse().Take(6).Reverse().ToArray();
