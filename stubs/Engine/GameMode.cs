@@ -1,6 +1,5 @@
 // Part of the stand-in for the game's engine (see README.md): game modes, the layers that run matches.
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using Engine.Graphics;

@@ -1,7 +1,5 @@
 // Part of the stand-in for the game's engine (see README.md): layers and their manager.
-using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Xml.Linq;

@@ -1,5 +1,4 @@
 // Part of the stand-in for the game's engine (see README.md): game time.
-using System;
 
 namespace Engine
 {
