@@ -193,9 +193,9 @@ namespace Engine.Games
 
         private void Scroll(int step)
         {
-            int last = Math.Max(0, ScoreBoardManager.GetTable(mShowingGlobal, mGameModeId, mStageId).Count - Rows.Count);
             if (mSinceScroll.Seconds >= ScrollingDelay.Seconds)
             {
+                int last = Math.Max(0, ScoreBoardManager.GetTable(mShowingGlobal, mGameModeId, mStageId).Count - Rows.Count);
                 mSinceScroll = default(TTime);
                 mFirstRow = Math.Clamp(mFirstRow + step, 0, last);
                 ShowRows();
