@@ -113,9 +113,8 @@ namespace NumbersGame
                         int hours = 0, mins = 0, secs = 0;
                         entry.mClock.GetAsStopWatch(ref hours, ref mins, ref secs);
 
-                        // Prints hours and zero-padded minutes, so 1 h 5 min 30 s reads " 1:05";
-                        // seconds are read but not shown.
-                        timeLabel.Text = new StringBuilder(string.Format("{0,-9}   {1,2}:{2,2:D2}", " Time", hours, mins));
+                        // Prints minutes and zero-padded seconds, so 1 min 6 s reads " 1:06".
+                        timeLabel.Text = new StringBuilder(string.Format("{0,-9}   {1,2}:{2,2:D2}", " Time", hours * 60 + mins, secs));
                     }
                 }
                 else

@@ -123,15 +123,17 @@ namespace NumbersGame.Tests
         [Fact]
         public void ReachingTheTargetWinsShowsTheResultsAndSavesTheBestScore()
         {
-            string[] screens = PlayDemo(1, 123, "wait 5", "Enter");
-            string win = screens[126];
-            string results = screens[127];
+            CMath.Random = new Random(1);
+            string[] screens = Run(sDemo.Concat(new object[] { "wait 5" }).Concat(Moves(123)).Concat(new object[] { "wait 5", "Enter" }).ToArray());
+            string win = screens[127];
+            string results = screens[128];
             int score = Score(win);
 
             Assert.Contains("You win!", win);
             Assert.Contains("Sounds: Slide, Merge, YouWin", win);
-            Assert.Contains("[MatchResultsDialog]\n  Demo: reach 256\n  Player1\n   Score       " + score + "\n   Time        0:01\n  >OK\n", results);
-            Assert.EndsWith("[SinglePlayerMenu]\n  >Demo  Reach 256 on a 4x4 board.\n  (Classic)\n  (Letters)\n  (Challenge)\n  (Arcade)\n", screens[128]);
+            // The clock ran 5 s, then through 123 slides of half a second each: 66.5 s.
+            Assert.Contains("[MatchResultsDialog]\n  Demo: reach 256\n  Player1\n   Score       " + score + "\n   Time        1:06\n  >OK\n", results);
+            Assert.EndsWith("[SinglePlayerMenu]\n  >Demo  Reach 256 on a 4x4 board.\n  (Classic)\n  (Letters)\n  (Challenge)\n  (Arcade)\n", screens[129]);
             Assert.True(File.Exists("Profiles/Player1.sav"));
             Assert.Contains("Best  " + score + "\n", Run(sDemo)[3]);
         }
