@@ -54,6 +54,7 @@ namespace NumbersGame
         /// <param name="closingAllLayers">Whether or not a request to close all layers was issued.</param>
         protected override void OnClose(bool closingAllLayers)
         {
+            RegisterFocusCallback("Demo", null);
             RegisterFocusCallback("Classic", null);
             RegisterFocusCallback("Letters", null);
             base.OnClose(closingAllLayers);
