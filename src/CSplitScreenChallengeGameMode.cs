@@ -2,6 +2,8 @@ using Microsoft.Xna.Framework;
 using Engine;
 using Engine.Gui;
 using Engine.Input;
+using Engine.Input.API;
+using Engine.Games;
 using Engine.Games.Sports;
 using Engine.Graphics;
 
