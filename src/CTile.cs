@@ -9,16 +9,16 @@ namespace NumbersGame
 	public class CTile
 	{
 		//****
+		/// <summary>
+		/// Spawning, then Ready; a slide goes Ready to Moving to Ready, a merge goes Merging to
+		/// Blinking to Ready.
+		/// </summary>
 		private enum	EState
 						{
 							Spawning,
 							Ready,
 							Moving,
 							Merging,
-							/// <summary>
-							/// Spawning, then Ready; a slide goes Ready to Moving to Ready, a merge
-							/// goes Merging to Blinking to Ready.
-							/// </summary>
 							Blinking
 						}
 
