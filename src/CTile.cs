@@ -369,11 +369,7 @@ namespace NumbersGame
 											}
 											else
 											{
-												// 0.2 seconds, matching mMoveDurationMSecs; both
-												// must change together.
-												float t = 0.2f;
-
-												float p = CMath.Clamp(mStateMachine.CurrentStateLoopTime.FloatSeconds / t, 0.0f, 1.0f);
+												float p = CMath.Clamp(mStateMachine.CurrentStateLoopTime.FloatSeconds / (mMoveDurationMSecs / 1000.0f), 0.0f, 1.0f);
 
 												Window.Position = mSourcePosition.Lerp(mTargetPosition, p).ToXnaVector2();
 											}
@@ -409,9 +405,7 @@ namespace NumbersGame
 											}
 											else
 											{
-												float t = 0.2f;
-
-												float p = CMath.Clamp(mStateMachine.CurrentStateLoopTime.FloatSeconds / t, 0.0f, 1.0f);
+												float p = CMath.Clamp(mStateMachine.CurrentStateLoopTime.FloatSeconds / (mMoveDurationMSecs / 1000.0f), 0.0f, 1.0f);
 
 												Window.Position = mSourcePosition.Lerp(mTargetPosition, p).ToXnaVector2();
 											}
