@@ -20,13 +20,12 @@ namespace NumbersGame
 											};
 
 		//****
+		/// <summary>
+		/// A slide waiting to run: which axis, the first row or column to visit, and the direction
+		/// of the walk (+1 or -1).
+		/// </summary>
 		private struct						TCommand
 											{
-												/// <summary>
-												/// A slide waiting to run: which axis, the first row
-												/// or column to visit, and the direction of the walk
-												/// (+1 or -1).
-												/// </summary>
 												public ECommand mId;
 												public int mFirst;
 												public int mStep;
