@@ -356,9 +356,9 @@ namespace NumbersGame
 												// Empty cells do not count; the scan stops at the
 												// first tile that is not ready.
 												bool result = true;
-												for (int y = 0; y < mParams.Length && result != false; y++)
+												for (int y = 0; y < mParams.Length && result; y++)
 												{
-													for (int x = 0; x < mParams.Length && result != false; x++)
+													for (int x = 0; x < mParams.Length && result; x++)
 													{
 														if (mTiles[x, y] != null)
 														{
