@@ -59,7 +59,6 @@ namespace NumbersGame
             // The finished state is read before the base quit. The profile is saved only after a
             // finished single-screen match; quitting early saves nothing.
             bool matchFinished = MatchFinished;
-            bool matchSuccess = (matchFinished && MatchObjectiveAchieved);
             base.QuitMatch(closingAllLayers);
             if (matchFinished && !IsSplitScreen)
             {
