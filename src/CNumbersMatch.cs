@@ -40,9 +40,9 @@ namespace NumbersGame
 		//****
 		private void						InitRacks()
 											{
-												string[] dumieNames = mMatchProperties.GetStringArrayProperty("BasketDumies");
+												string[] basketDummyNames = mMatchProperties.GetStringArrayProperty("BasketDumies");
 												float rackOffset = mMatchProperties.GetFloatProperty("RackOffset");
-												float[] bsv = mMatchProperties.GetFloatArrayProperty("BallShootVelocities");
+												float[] ballShootVelocities = mMatchProperties.GetFloatArrayProperty("BallShootVelocities");
 
 												for (int i = 0; i < LocalPlayersCount; i++)
 												{
